@@ -402,7 +402,7 @@ public class GameManager : MonoBehaviour
             {
                 water = 1;
             }
-            if (GameData.foodsPerSquare[SquareType.Camp].Contains(resource.Key.id))
+            if (GameData.foodsPerSquare[SquareType.Grain].Contains(resource.Key.id))
             {
                 camp = 1;
             }

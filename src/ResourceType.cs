@@ -1,0 +1,7 @@
+public enum ResourceType {
+	Food,
+	Wood,
+	Reed,
+	Stone,
+	Water
+}

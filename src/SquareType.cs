@@ -1,0 +1,9 @@
+public enum SquareType {
+	Berry,
+	Camp,
+	Grain,
+	Grass,
+	Stone,
+	Tree,
+	Water
+}

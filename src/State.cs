@@ -1,0 +1,9 @@
+public enum State {
+	Idle,
+	Walk,
+	Gather,
+	Attack,
+	Craft,
+	Flee,
+	Dead
+}

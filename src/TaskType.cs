@@ -1,0 +1,5 @@
+public enum TaskType {
+	Craft,
+	Gather,
+	Hunt
+}
