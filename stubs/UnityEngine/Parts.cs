@@ -100,10 +100,6 @@ namespace UnityEngine {
 			return prefs.ContainsKey(key);
 		}
 
-		public static string GetString(string key) {
-			return prefs.ContainsKey(key) ? prefs[key] : string.Empty;
-		}
-
 		public static void SetString(string key, string value) {
 			prefs[key] = value;
 		}
