@@ -69,11 +69,8 @@ namespace Player {
 		}
 
 		private static void Look(string path) {
-			GameObject target = Engine.Find(path, false) ?? Engine.Find(path, true);
-			if (target == null) {
-				Console.WriteLine("no " + path);
-				return;
-			}
+			GameObject target = Lookup(path);
+			if (target == null) return;
 			Console.WriteLine(Describe(target) + " at " + target.transform.position);
 			Describe(target.transform, "  ");
 		}
@@ -92,11 +89,16 @@ namespace Player {
 
 		// an active object, else a line that says why not
 		private static GameObject Target(string path) {
+			GameObject target = Lookup(path);
+			if (target != null && !target.activeInHierarchy) Console.WriteLine(path + " is not active");
+			return target != null && target.activeInHierarchy ? target : null;
+		}
+
+		// an active object by that path first, else an inactive one
+		private static GameObject Lookup(string path) {
 			GameObject target = Engine.Find(path, false) ?? Engine.Find(path, true);
 			if (target == null) Console.WriteLine("no " + path);
-			else if (!target.activeInHierarchy) Console.WriteLine(path + " is not active");
-			else return target;
-			return null;
+			return target;
 		}
 
 		private static void Setup() {

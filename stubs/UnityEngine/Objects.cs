@@ -106,9 +106,8 @@ namespace UnityEngine {
 		// self first, then active children, depth first
 		public T GetComponentInChildren<T>() {
 			T found = GetComponent<T>();
-			foreach (Transform child in transform.children) {
-				if (found != null) break;
-				if (child.gameObject.activeSelf) found = child.gameObject.GetComponentInChildren<T>();
+			foreach (Transform child in transform.children.Where(child => child.gameObject.activeSelf)) {
+				if (found == null) found = child.gameObject.GetComponentInChildren<T>();
 			}
 			return found;
 		}
