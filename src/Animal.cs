@@ -103,7 +103,7 @@ public class Animal {
 			this.resource.Value - giveAmount
 		);
 
-		if (giveAmount <= 0) {
+		if (giveAmount > 0) {
 			animator.SetInteger("Resources", this.resource.Value);
 		}
 

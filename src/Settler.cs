@@ -127,8 +127,7 @@ public class Settler {
 					GameManager.ui.Log(this.name + (description != string.Empty ? " " + description : string.Empty) + " died!");
 					state = State.Dead;
 				}
-
-				if (!returning) {
+				else if (!returning) {
 					state = State.Idle;
 					currentTask.Complete(this);
 					currentTask = null;
@@ -349,7 +348,10 @@ public class Settler {
 			}
 			else if (state != State.Walk || (state == State.Walk && !this.returning)) {
 				this.tasks.Clear();
+				// fight back here with the tool in hand
+				Tool taskTool = this.currentTask != null ? this.currentTask.taskTool : null;
 				this.currentTask = new Task(TaskType.Hunt, currentPositionX, currentPositionY);
+				this.currentTask.taskTool = taskTool;
 				state = State.Attack;
 			}
 			else {

@@ -94,25 +94,25 @@ public class Task
                     break;
             }
 
-            // send back the tool
-            if (taskTool == GameManager.data.tools["sharpstone"])
-            {
-                GameManager.instance.supply[ResourceType.Stone]++;
-            }
-            else if (taskTool == GameManager.data.tools["woodenlog"])
-            {
-                GameManager.instance.supply[ResourceType.Wood]++;
-            }
-            else if (taskTool != null)
-            {
-                GameManager.instance.tools[taskTool]++;
-            }
-
             GameManager.ui.Log(settler.name + (settler.description != string.Empty ? " " + settler.description : string.Empty) + " finished " + taskType + " successfully!" + (resource.Key != null ? " (" + resource.Key.name + ": " + resource.Value + ")" : string.Empty));
         }
         else
         {
             GameManager.ui.Log(settler.name + (settler.description != string.Empty ? " " + settler.description : string.Empty) + " failed to " + taskType);
+        }
+
+        // send back the tool, whether the task succeeded or not
+        if (taskTool == GameManager.data.tools["sharpstone"])
+        {
+            GameManager.instance.supply[ResourceType.Stone]++;
+        }
+        else if (taskTool == GameManager.data.tools["woodenlog"])
+        {
+            GameManager.instance.supply[ResourceType.Wood]++;
+        }
+        else if (taskTool != null)
+        {
+            GameManager.instance.tools[taskTool]++;
         }
 
         finished = true;

@@ -413,6 +413,20 @@ public class UI : MonoBehaviour {
 			Button craftCancel = GameObject.Find("CraftCancel").GetComponent<Button>();
 			craftCancel.onClick.RemoveAllListeners();
 			craftCancel.onClick.AddListener(() => {
+				// give back the supplies that the plus buttons took
+				var tools = new Dictionary<string, int>() {
+					{ "spear", spearCount },
+					{ "masterspear", masterSpearCount },
+					{ "basket", basketCount },
+					{ "masterbasket", masterBasketCount }
+				};
+				foreach(KeyValuePair<string, int> tool in tools) {
+					foreach(KeyValuePair<ResourceType, int> cost in GameManager.data.tools[tool.Key].cost) {
+						GameManager.instance.supply[cost.Key] += cost.Value * tool.Value;
+					}
+				}
+				UpdateStats();
+
 				spearCount = 0;
 				masterSpearCount = 0;
 				basketCount = 0;

@@ -103,13 +103,26 @@ public class JobTests : Play {
 		Square square = At(free[0], free[1]);
 		square.SpawnAnimal(SquareUtil.RandomAnimal(SquareType.Water));
 		Animal fish = square.animal;
+		// the fish strikes first: the hunter fights back with the master spear and brings it home
+		fish.SetAttribute("Aggression", 100);
+		fish.SetAttribute("Attack", 1);
 
 		Order(hunter, free[0], free[1], "HuntButton");
 		Assert.Same(Tool("masterspear"), hunter.tasks[0].taskTool);
+		// a hunt that finds its animal gone gives the spear back all the same
+		Settler late = game.settlers.Values.First(settler => settler != hunter);
+		Square gone = At(-free[0], -free[1]);
+		gone.SpawnAnimal(SquareUtil.RandomAnimal(SquareType.Water));
+		Order(late, -free[0], -free[1], "HuntButton");
+		Assert.Equal(0, game.tools[Tool("spear")]);
+		gone.animal = null;
 		Do("click ExecuteButton", "wait 15");
 
 		Assert.Equal(State.Dead, fish.state);
 		Assert.Matches("Fish: [1-9]", Shown("StatsText"));
+		Assert.Contains(late.name, Shown("LogContent").Split("\n").First(line => line.Contains("failed to Hunt")));
+		Assert.Equal(1, game.tools[Tool("spear")]);
+		Assert.Equal(1, game.tools[Tool("masterspear")]);
 	}
 
 	[Fact]
@@ -140,9 +153,19 @@ public class JobTests : Play {
 		Assert.Equal(task.success ? 1 : 0, game.tools[Tool("spear")]);
 		Assert.Equal(2, game.supply[ResourceType.Stone]);
 
+		Do("click NextDay");
 		Order(settler, 0, 0, "CraftButton");
-		Do("click BasketBox/Plus", "click CraftCancel", "click CraftButton");
-		Assert.Equal("0", Shown("BasketBox/ItemCount/Text"));
+		Do("click SpearBox/Plus", "click CraftCancel");
+		Order(settler, 0, 0, "CraftButton");
+		Assert.Equal("0", Shown("SpearBox/ItemCount/Text"));
+		Assert.Equal(new[] { 1, 2 }, new[] { game.supply[ResourceType.Wood], game.supply[ResourceType.Stone] });
+
+		// a crafter whose health runs out dies and crafts nothing
+		int spears = game.tools[Tool("spear")];
+		settler.SetAttribute("HP", 2);
+		Do("click SpearBox/Plus", "click DoCraft", "click ExecuteButton", "wait 8");
+		Assert.Equal(State.Dead, settler.state);
+		Assert.Equal(spears, game.tools[Tool("spear")]);
 	}
 
 	[Fact]
