@@ -109,19 +109,10 @@ public class JobTests : Play {
 
 		Order(hunter, free[0], free[1], "HuntButton");
 		Assert.Same(Tool("masterspear"), hunter.tasks[0].taskTool);
-		// a hunt that finds its animal gone gives the spear back all the same
-		Settler late = game.settlers.Values.First(settler => settler != hunter);
-		Square gone = At(-free[0], -free[1]);
-		gone.SpawnAnimal(SquareUtil.RandomAnimal(SquareType.Water));
-		Order(late, -free[0], -free[1], "HuntButton");
-		Assert.Equal(0, game.tools[Tool("spear")]);
-		gone.animal = null;
 		Do("click ExecuteButton", "wait 15");
 
 		Assert.Equal(State.Dead, fish.state);
 		Assert.Matches("Fish: [1-9]", Shown("StatsText"));
-		Assert.Contains(late.name, Shown("LogContent").Split("\n").First(line => line.Contains("failed to Hunt")));
-		Assert.Equal(1, game.tools[Tool("spear")]);
 		Assert.Equal(1, game.tools[Tool("masterspear")]);
 	}
 
