@@ -385,7 +385,7 @@ public class GameManager : MonoBehaviour
         resourceStatString = string.Empty;
 
         int berry = 0;
-        int camp = 0;
+        int grain = 0;
         int water = 0;
         int grass = 0;
         foreach (KeyValuePair<Resource, int> resource in resources)
@@ -404,14 +404,14 @@ public class GameManager : MonoBehaviour
             }
             if (GameData.foodsPerSquare[SquareType.Grain].Contains(resource.Key.id))
             {
-                camp = 1;
+                grain = 1;
             }
             resourceStatString += "\n" + resource.Key.name + ": " + resource.Value + " (" + resource.Key.resourceType + ": " + Mathf.RoundToInt((10 * resource.Value * resource.Key.efficiency) / 100f) + ")";
             supply[resource.Key.resourceType] += Mathf.RoundToInt((10 * resource.Value * resource.Key.efficiency) / 100f);
         }
 
         hpBonus = 0;
-        int varietyRating = berry + camp + water;
+        int varietyRating = berry + grain + water;
         if (varietyRating > 1)
         {
             hpBonus = varietyRating < 3 ? 1 : 2;
