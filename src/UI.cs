@@ -195,7 +195,7 @@ public class UI : MonoBehaviour {
 			entryEnd.eventID = EventTriggerType.PointerExit;
 			entryEnd.callback.AddListener((eventData) => { HideSettlerStats(eventData, id); });
 
-			portraitButton.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+			portraitButton.gameObject.AddComponent<EventTrigger>();
 			portraitButton.gameObject.GetComponent<EventTrigger>().triggers.Add(entryStart);
 			portraitButton.gameObject.GetComponent<EventTrigger>().triggers.Add(entryEnd);
 
@@ -214,9 +214,9 @@ public class UI : MonoBehaviour {
 			spearBox.transform.FindChild("Stats").GetComponent<Text>().text = PrintUtil.StatsToString(GameManager.data.tools["spear"].attributes);
 			spearCountText = spearBox.transform.FindChild("ItemCount").GetComponentInChildren<Text>();
 			spearCountText.text = spearCount.ToString();
-			Button BspearPlus = spearBox.transform.FindChild("Plus").GetComponent<Button>();
-			BspearPlus.onClick.RemoveAllListeners();
-			BspearPlus.onClick.AddListener(() => {
+			Button spearBoxPlus = spearBox.transform.FindChild("Plus").GetComponent<Button>();
+			spearBoxPlus.onClick.RemoveAllListeners();
+			spearBoxPlus.onClick.AddListener(() => {
 				bool canAfford = true;
 				foreach(KeyValuePair<ResourceType, int> cost in GameManager.data.tools["spear"].cost) {
 					if (GameManager.instance.supply[cost.Key] < cost.Value) {
@@ -238,9 +238,9 @@ public class UI : MonoBehaviour {
 			spearBox.transform.FindChild("StoneCount").GetComponent<Text>().text = GameManager.data.tools["spear"].GetCost(ResourceType.Stone).ToString();
 			spearBox.transform.FindChild("ReedCount").GetComponent<Text>().text = GameManager.data.tools["spear"].GetCost(ResourceType.Reed).ToString();
 
-			Button BspearMinus = spearBox.transform.FindChild("Minus").GetComponent<Button>();
-			BspearMinus.onClick.RemoveAllListeners();
-			BspearMinus.onClick.AddListener(() => {
+			Button spearBoxMinus = spearBox.transform.FindChild("Minus").GetComponent<Button>();
+			spearBoxMinus.onClick.RemoveAllListeners();
+			spearBoxMinus.onClick.AddListener(() => {
 				if (spearCount > 0) {
 					spearCount--;
 					spearCountText.text = spearCount.ToString();
@@ -258,9 +258,9 @@ public class UI : MonoBehaviour {
 			masterSpearBox.transform.FindChild("Stats").GetComponent<Text>().text = PrintUtil.StatsToString(GameManager.data.tools["masterspear"].attributes);
 			masterSpearCountText = masterSpearBox.transform.FindChild("ItemCount").GetComponentInChildren<Text>();
 			masterSpearCountText.text = masterSpearCount.ToString();
-			Button umasterSpearPlus = masterSpearBox.transform.FindChild("Plus").GetComponent<Button>();
-			umasterSpearPlus.onClick.RemoveAllListeners();
-			umasterSpearPlus.onClick.AddListener(() => {
+			Button masterSpearBoxPlus = masterSpearBox.transform.FindChild("Plus").GetComponent<Button>();
+			masterSpearBoxPlus.onClick.RemoveAllListeners();
+			masterSpearBoxPlus.onClick.AddListener(() => {
 
 				bool canAfford = true;
 				foreach(KeyValuePair<ResourceType, int> cost in GameManager.data.tools["masterspear"].cost) {
@@ -283,9 +283,9 @@ public class UI : MonoBehaviour {
 			masterSpearBox.transform.FindChild("StoneCount").GetComponent<Text>().text = GameManager.data.tools["masterspear"].GetCost(ResourceType.Stone).ToString();
 			masterSpearBox.transform.FindChild("ReedCount").GetComponent<Text>().text = GameManager.data.tools["masterspear"].GetCost(ResourceType.Reed).ToString();
 
-			Button uMasterSpearMinus = masterSpearBox.transform.FindChild("Minus").GetComponent<Button>();
-			uMasterSpearMinus.onClick.RemoveAllListeners();
-			uMasterSpearMinus.onClick.AddListener(() => {
+			Button masterSpearBoxMinus = masterSpearBox.transform.FindChild("Minus").GetComponent<Button>();
+			masterSpearBoxMinus.onClick.RemoveAllListeners();
+			masterSpearBoxMinus.onClick.AddListener(() => {
 				if (masterSpearCount > 0) {
 					masterSpearCount--;
 					masterSpearCountText.text = masterSpearCount.ToString();
@@ -598,8 +598,8 @@ public class UI : MonoBehaviour {
 			executeButton.interactable = true;
 		}
 
-		Image tn = settlers[currentSettler].transform.FindChild(currentSettler + "_Button").GetComponent<Image>();
-		tn.color = submittedSettlerColor;
+		Image portrait = settlers[currentSettler].transform.FindChild(currentSettler + "_Button").GetComponent<Image>();
+		portrait.color = submittedSettlerColor;
 
 		GameManager.instance.AddTask(currentSettler, taskType, positionX, positionY);
 
@@ -610,8 +610,8 @@ public class UI : MonoBehaviour {
 		if (!executeButton.interactable) {
 			executeButton.interactable = true;
 		}
-		Image tn = settlers[currentSettler].transform.FindChild(currentSettler + "_Button").GetComponent<Image>();
-		tn.color = submittedSettlerColor;
+		Image portrait = settlers[currentSettler].transform.FindChild(currentSettler + "_Button").GetComponent<Image>();
+		portrait.color = submittedSettlerColor;
 
 		GameManager.instance.AddCraftTask(currentSettler, tools);
 		UpdateStats();
