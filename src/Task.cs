@@ -43,7 +43,7 @@ public class Task
                 break;
             case TaskType.Hunt:
                 // check if the animal is still alive
-                bool attacked = square.animal != null && square.animal.state == State.Dead;
+                bool alreadyDead = square.animal != null && square.animal.state == State.Dead;
                 int settlerAttackModifier = taskTool != null ? settler.GetAttribute("Attack") + taskTool.GetAttribute("Attack") : settler.GetAttribute("Attack");
                 bool critical = UnityEngine.Random.Range(0, 100) <= settlerAttackModifier;
                 if (square.animal != null && square.animal.resource.Value > 0)
@@ -51,7 +51,7 @@ public class Task
                     resource = square.HuntResources(settler, critical);
                     // finish turn if the settler has hunted the animal to the ground
                     finished = (resource.Value > 0 || settler.GetAttribute("Gather") == 0);
-                    if (!attacked) GameManager.ui.Log(settler.name + (settler.description != string.Empty ? " " + settler.description : string.Empty) + " attacked " + square.animal.name + " for " + (critical ? settlerAttackModifier * 2 : settlerAttackModifier) + " damage (" + square.animal.GetAttribute("HP") + " left)");
+                    if (!alreadyDead) GameManager.ui.Log(settler.name + (settler.description != string.Empty ? " " + settler.description : string.Empty) + " attacked " + square.animal.name + " for " + (critical ? settlerAttackModifier * 2 : settlerAttackModifier) + " damage (" + square.animal.GetAttribute("HP") + " left)");
                     this.success = finished;
                 }
                 else
