@@ -37,17 +37,16 @@ public class Settler {
 	}
 
 	public GameObject ToGameObject() {
-		GameObject _gameObject = GameObject.Instantiate(Resources.Load("Prefabs/Settler")) as GameObject;
-		_gameObject.name = id;
-		animator = _gameObject.GetComponent<Animator>();
+		gameObject = GameObject.Instantiate(Resources.Load("Prefabs/Settler")) as GameObject;
+		gameObject.name = id;
+		animator = gameObject.GetComponent<Animator>();
 		animator.runtimeAnimatorController = animatorController;
-		gameObject = _gameObject;
-		_gameObject.transform.position = new Vector2(
+		gameObject.transform.position = new Vector2(
 			this.currentPositionX + Random.Range(-.33f, .33f),
 			this.currentPositionY + Random.Range(-.33f, .33f)
 		);
 
-		return _gameObject;
+		return gameObject;
 	}
 
 	public bool MakeMove() {
@@ -366,8 +365,7 @@ public class Settler {
 	}
 
 	public Settler ShallowCopy() {
-		Settler newClone = (Settler)this.MemberwiseClone();
-		return newClone;
+		return (Settler)this.MemberwiseClone();
 	}
 
 	public int GetAttribute(string attribute) {
@@ -376,8 +374,7 @@ public class Settler {
 	}
 
 	public int GetBonusAttribute(string attribute) {
-		int val = bonusAttributes.ContainsKey(attribute) ? bonusAttributes[attribute] : 0;
-		return val;
+		return bonusAttributes.ContainsKey(attribute) ? bonusAttributes[attribute] : 0;
 	}	
 
 	public void SetAttribute(string attribute, int value) {
