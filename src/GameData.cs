@@ -32,8 +32,8 @@ public class GameData {
 		{ "masterspear",new Tool ("masterspear","Master Spear","Crafted from the finest elements.",new Dictionary<string,int>() { { "Attack",5 },  }, new Dictionary<ResourceType,int> () { { ResourceType.Wood,30 }, { ResourceType.Stone,5 } },95) },
 		{ "basket",new Tool ("basket","Basket","Used in gathering.",new Dictionary<string,int>() { { "Gather",2 }, }, new Dictionary<ResourceType,int> () { { ResourceType.Wood,1 }, { ResourceType.Reed,5 } },95) },
 		{ "masterbasket",new Tool ("masterbasket","Master Basket","Gucci.",new Dictionary<string,int>() { { "Gather",4 }, }, new Dictionary<ResourceType,int> () { { ResourceType.Wood,3 }, { ResourceType.Reed,10 } },50) },
-		{ "sharpstone",new Tool ("sharpstone","Sharp Stone","Gucci.",new Dictionary<string,int>() { { "Craft",1 },{ "Attack",1 }}, new Dictionary<ResourceType,int> () { { ResourceType.Stone,1 } },01) },	
-		{ "woodenlog",new Tool ("woodlog","Wooden Log","Gucci.",new Dictionary<string,int>() { { "Attack",1 },}, new Dictionary<ResourceType,int> () { { ResourceType.Wood,1 } },01) },	
+		{ "sharpstone",new Tool ("sharpstone","Sharp Stone","Gucci.",new Dictionary<string,int>() { { "Craft",1 },{ "Attack",1 }}, new Dictionary<ResourceType,int> () { { ResourceType.Stone,1 } },1) },	
+		{ "woodenlog",new Tool ("woodlog","Wooden Log","Gucci.",new Dictionary<string,int>() { { "Attack",1 },}, new Dictionary<ResourceType,int> () { { ResourceType.Wood,1 } },1) },	
 	};
 	// Parameter dictionary for crafting
 	// base resources your settlers find
