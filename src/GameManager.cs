@@ -437,7 +437,7 @@ public class GameManager : MonoBehaviour
         {
             if (settler.Value.state == State.Dead) continue;
 
-            if (settler.Value.GetAttribute("HP") < 10 + settler.Value.GetBonusAttribute("HP"))
+            if (settler.Value.GetAttribute("HP") < GameData.startingEnergy + settler.Value.GetBonusAttribute("HP"))
             {
                 needyFuckers.Add(settler.Value);
                 if (settler.Value.GetAttribute("HP") < lowestHealth)
@@ -453,13 +453,13 @@ public class GameManager : MonoBehaviour
             // distribute starting with the hungriest and work to the least hungry
             foreach (Settler settler in needyFuckers)
             {
-                if (settler.GetAttribute("HP") == lowestHealth && settler.GetAttribute("HP") < 10 + settler.GetBonusAttribute("HP") && supply[ResourceType.Food] > 0)
+                if (settler.GetAttribute("HP") == lowestHealth && settler.GetAttribute("HP") < GameData.startingEnergy + settler.GetBonusAttribute("HP") && supply[ResourceType.Food] > 0)
                 {
                     settler.SetAttribute("HP", settler.GetAttribute("HP") + 1);
                     supply[ResourceType.Food]--;
                     energyConsumed++;
                 }
-                if (settler.GetAttribute("HP") < 10 + settler.GetBonusAttribute("HP"))
+                if (settler.GetAttribute("HP") < GameData.startingEnergy + settler.GetBonusAttribute("HP"))
                 {
                     stillHungry.Add(settler);
                 }
